@@ -1,0 +1,10 @@
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    /// <summary>
+    /// Conflict resolver delegate.
+    /// </summary>
+    public delegate void ConflictCallback(
+        IConflictResolver resolver,
+        ISavedGameMetadata original, byte[] originalData,
+        ISavedGameMetadata unmerged, byte[] unmergedData);
+}
