@@ -29,6 +29,7 @@ public static class Host
     /// <summary>A new launch: the engine and the game's statics back to their start, "Loading" loaded, then "Game".</summary>
     public static void Launch()
     {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.Reset();
         foreach (Type t in typeof(GameManager).Assembly.GetTypes())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -219,7 +220,7 @@ public static class Host
         ui.Panels = new UIPanels[3];
         for (int i = 0; i < 3; i++)
         {
-            var panel = Add<UIPanels>(names[i], offParent);
+            var panel = Make(names[i], offParent, true, typeof(RectTransform), typeof(UIPanels)).GetComponent<UIPanels>();
             panel.OnParent = canvas;
             panel.OffParent = offParent;
             ui.Panels[i] = panel;
@@ -248,7 +249,7 @@ public static class Host
         hand.myRect = (RectTransform)hand.transform;
         Fill(hand);
         stage.TutorialFinger = hand;
-        stage.ducks = Enumerable.Range(0, 3).Select(i => Creature("Duck" + i, false).AddComponent<MainDucks>()).ToArray();
+        stage.ducks = Enumerable.Range(0, 3).Select(i => Creature("Duck" + i, true).AddComponent<MainDucks>()).ToArray();
 
         int blockLayer = LayerMask.NameToLayer("Block");
         stage.BlockObjects = Enumerable.Range(0, 5).Select(i =>

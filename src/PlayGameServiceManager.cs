@@ -16,7 +16,7 @@ public class PlayGameServiceManager : MonoBehaviour
         //페북 초기화  V7
         if (!FB.IsInitialized)
         {
-            InitCallback();
+            FB.Init(InitCallback);
         }
         else
         {

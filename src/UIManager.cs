@@ -3,11 +3,9 @@ using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
-using PlayerDataGame;
 using UnityEngine.Purchasing;
 using UnityEngine.Events;
 
-using Assets.Scripts.Stores;
 using Facebook.Unity;
 
 public class UIManager : MonoBehaviour

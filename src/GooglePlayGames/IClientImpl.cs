@@ -2,7 +2,6 @@ using System;
 using System.Security.Cryptography;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Multiplayer;
-using GooglePlayGames.OurUtils;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -14,8 +13,6 @@ namespace GooglePlayGames
     using GooglePlayGames.BasicApi.Nearby;
     using GooglePlayGames.BasicApi.Quests;
     using GooglePlayGames.BasicApi.SavedGame;
-    using GooglePlayGames.BasicApi.Video;
-    using GooglePlayGames.Native.PInvoke;
 
     /// <summary>
     /// Interface for Play Games platform client implementation.

@@ -5,10 +5,6 @@ namespace GooglePlayGames
     using GooglePlayGames.BasicApi.Multiplayer;
     using GooglePlayGames.BasicApi.Nearby;
     using GooglePlayGames.BasicApi.SavedGame;
-    using GooglePlayGames.BasicApi.Video;
-    using GooglePlayGames.Native;
-    using GooglePlayGames.Native.PInvoke;
-    using Native.Cwrapper;
     using UnityEngine.SocialPlatforms;
     using GooglePlayGames.BasicApi.Quests;
 
