@@ -74,7 +74,7 @@ public static class Host
     public static void Press(string button, string arg = null)
     {
         var ui = UIManager.Instance;
-        int n = arg == null ? 0 : int.Parse(arg);
+        int.TryParse(arg, out int n);
         var actions = new Dictionary<string, Action>
         {
             { "start", game.StartGame }, { "next", game.RestartGame }, { "home", game.OnGameHome },
@@ -113,7 +113,7 @@ public static class Host
                 for (int x = 0; x < 10; x++)
                 {
                     Block b = stage.BlockGrid[x, y];
-                    sb.Append(b == null ? "." : ((int)b.myType + 1) + (b.isSelected ? "*" : ""));
+                    sb.Append(b == null || !b.gameObject.activeInHierarchy ? "." : ((int)b.myType + 1) + (b.isSelected ? "*" : ""));
                 }
                 sb.AppendLine();
             }

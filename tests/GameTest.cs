@@ -42,6 +42,37 @@ public abstract class GameTest : IDisposable
 
     protected static bool Active(string name) => Engine.Objects.Any(g => g.name == name && g.activeInHierarchy);
 
+    protected static StageManager Stage => StageManager.Instance;
+
+    /// <summary>A block with a same-type neighbour.</summary>
+    protected static Block GroupBlock() => Stage.currentSpawnedBlock.First(b => !b.lastCheck());
+
+    protected void Tap(Block b) => Run($"tap {b.myX} {b.myY}");
+
+    protected void StartStage() => Run("wait 3", "press start", "wait 4");
+
+    /// <summary>Pops groups until no group of two is left.</summary>
+    protected void PopAll()
+    {
+        while (Stage.currentSpawnedBlock.Any(b => !b.lastCheck()))
+        {
+            while (Stage.MovingCount > 0) Run("wait 0.5");
+            Block b = GroupBlock();
+            Tap(b);
+            Tap(b);
+            Run("wait 0.5");
+        }
+    }
+
+    /// <summary>Pops all, makes one side far stronger, then runs the fight until the result panel shows.</summary>
+    protected void FinishStage(bool win)
+    {
+        PopAll();
+        foreach (Monster m in win ? Stage.currentSpawnedMyMonster : Stage.currentSpawnedEnemyMonster) m.myHP = m.myDamage = 100000;
+        for (int i = 0; i < 120 && !UIManager.Instance.Panels[2].CurrentEnable; i++) Run("wait 1");
+        Run("wait 2");
+    }
+
     public void Dispose()
     {
         Console.SetOut(console);
