@@ -17,6 +17,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("PREFS_FILE", Prefs);
+        UnityEngine.Purchasing.UnityPurchasing.Paid = false;
+        UnityEngine.Purchasing.UnityPurchasing.receipts.Clear();
         Console.SetOut(output);
         Host.Launch();
     }
@@ -77,6 +79,7 @@ public abstract class GameTest : IDisposable
     {
         Console.SetOut(console);
         File.Delete(Prefs);
+        Environment.SetEnvironmentVariable("WWW_HOSTS", null);
         Assert.Equal(0, Engine.Exceptions);
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the IronSource ads SDK: rewarded video, interstitial and banner, shown at once and reported through its events.
+// Stand-in for the IronSource ads SDK: rewarded video, interstitial and banner, reported through its events.
 using System;
+using System.Collections;
 using UnityEngine;
 
 public class IronSource
@@ -36,8 +37,20 @@ public class IronSource
     {
         if (!initialized) { IronSourceEvents.RewardedVideoFailed(); return; }
         Debug.Log("ads: rewarded video shown");
-        IronSourceEvents.RewardedVideoShown();
+        IronSourceEvents.RewardedVideoOpened();
+        var player = new GameObject("[AdPlayer]").AddComponent<AdPlayer>();
+        player.StartCoroutine(Play(player.gameObject));
     }
+
+    // The video plays for two seconds of real time, then rewards and closes.
+    static IEnumerator Play(GameObject player)
+    {
+        yield return new WaitForSecondsRealtime(2f);
+        player.SetActive(false);
+        IronSourceEvents.RewardedVideoWatched();
+    }
+
+    sealed class AdPlayer : MonoBehaviour { }
 
     public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position) => BannerShown = initialized;
     public void destroyBanner() => BannerShown = false;
@@ -63,10 +76,11 @@ public static class IronSourceEvents
         onInterstitialAdClosedEvent?.Invoke();
     }
 
-    // Watched to the end: opened, ended, rewarded, closed.
-    internal static void RewardedVideoShown()
+    internal static void RewardedVideoOpened() => onRewardedVideoAdOpenedEvent?.Invoke();
+
+    // Watched to the end: ended, rewarded, closed.
+    internal static void RewardedVideoWatched()
     {
-        onRewardedVideoAdOpenedEvent?.Invoke();
         onRewardedVideoAdEndedEvent?.Invoke();
         onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement());
         onRewardedVideoAdClosedEvent?.Invoke();

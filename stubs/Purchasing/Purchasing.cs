@@ -119,6 +119,8 @@ namespace UnityEngine.Purchasing
         }
     }
 
+    sealed class StoreDialog : MonoBehaviour { }
+
     /// <summary>The controller, its extensions and configuration: one view on the store account.</summary>
     sealed class Store : IStoreController, IExtensionProvider, IGooglePlayConfiguration, IAppleExtensions
     {
@@ -130,11 +132,20 @@ namespace UnityEngine.Purchasing
         // Owned receipts are already visible on every product.
         public void RestoreTransactions(Action<bool> callback) => callback(true);
 
+        // The store's purchase dialog answers a second later, on the frame loop.
         public void InitiatePurchase(Product product)
         {
+            var dialog = new GameObject("[StoreDialog]").AddComponent<StoreDialog>();
+            dialog.StartCoroutine(Answer(product, dialog.gameObject));
+        }
+
+        IEnumerator Answer(Product product, GameObject dialog)
+        {
+            yield return new WaitForSecondsRealtime(1f);
+            dialog.SetActive(false);
             ProductDefinition d = product.definition;
-            if (!UnityPurchasing.Paid) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
-            if (d.type == ProductType.NonConsumable && product.hasReceipt) { listener.OnPurchaseFailed(product, PurchaseFailureReason.DuplicateTransaction); return; }
+            if (!UnityPurchasing.Paid) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); yield break; }
+            if (d.type == ProductType.NonConsumable && product.hasReceipt) { listener.OnPurchaseFailed(product, PurchaseFailureReason.DuplicateTransaction); yield break; }
             UnityPurchasing.Buy(d.id);
             if (listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product }) == PurchaseProcessingResult.Complete) ConfirmPendingPurchase(product);
         }
