@@ -160,14 +160,12 @@ public static class Host
     {
         foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
         {
-            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(script) != null && !f.FieldType.IsArray) continue;
-            if (f.FieldType.IsArray && f.GetValue(script) != null) continue;
+            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(script) != null) continue;
             Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-            if (type.Assembly != typeof(Engine).Assembly || type.IsEnum || type.IsPrimitive) continue;
+            if (type.Assembly != typeof(Engine).Assembly) continue;
             Func<string, object> make = name =>
                 type == typeof(Color) ? Color.white
                 : typeof(Component).IsAssignableFrom(type) ? Placeholder(name, type, parent ?? Container(f.Name))
-                : type.IsValueType ? Activator.CreateInstance(type)
                 : Activator.CreateInstance(type) is UnityEngine.Object o ? Named(o, name) : null;
             if (!f.FieldType.IsArray) { f.SetValue(script, make(f.Name)); continue; }
             Array a = Array.CreateInstance(type, ArraySizes.TryGetValue(f.Name, out int size) ? size : 3);
@@ -194,7 +192,7 @@ public static class Host
         game.canvas = canvasRect;
         canvas = canvasRect;
         offParent = Make("OffPanels", null, false).transform;
-        var data = Add<DataManager>("DataManager");
+        Add<DataManager>("DataManager");
         var sound = Make("SoundManager", null, true, typeof(AudioSource), typeof(SoundManager)).GetComponent<SoundManager>();
         sound.BGMSource = Add<AudioSource>("BGM", sound.transform);
         Fill(sound);
