@@ -29,7 +29,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         float HalfWidth => orthographicSize * Screen.width / Screen.height;
@@ -52,7 +51,6 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
     }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
@@ -79,7 +77,7 @@ namespace UnityEngine
                 var box = go.GetComponent<BoxCollider2D>();
                 if (box == null || !box.enabled || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
                 Vector3 c = go.transform.position;
-                if (Math.Abs(origin.x - c.x - box.offset.x) <= box.size.x / 2 && Math.Abs(origin.y - c.y - box.offset.y) <= box.size.y / 2)
+                if (Math.Abs(origin.x - c.x) <= box.size.x / 2 && Math.Abs(origin.y - c.y) <= box.size.y / 2)
                     return new RaycastHit2D { collider = box };
             }
             return new RaycastHit2D();
