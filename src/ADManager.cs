@@ -92,10 +92,7 @@ public class ADManager : MonoBehaviour, IStoreListener
             tracker.triggerSeeAdsReward();
         }
 
-        getgold();
-
         SoundManager.Instance.BGMSource.mute = tempBGM;
-        UIManager.Instance.ADSCallback();
         Debug.Log("\t****************************************RewardVideoClosed");
         SetPurchaseLoading(false);
     }
@@ -117,6 +114,8 @@ public class ADManager : MonoBehaviour, IStoreListener
 
     void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
     {
+        getgold();
+        UIManager.Instance.ADSCallback();
     }
 
     void RewardedVideoAdShowFailedEvent(IronSourceError error)

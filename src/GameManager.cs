@@ -20,10 +20,10 @@ public class GameManager : MonoBehaviour
     void Awake()
     {
         DontDestroyOnLoad(this.gameObject);
+        isAndroid = true;
         DeviceSetting();
         ScreenWidth = canvas.sizeDelta.x;
         ScreenHeight = canvas.sizeDelta.y;
-        isAndroid = true;
     }
 
     void Start()

@@ -305,6 +305,7 @@ public class Monster : MonoBehaviour
             // Both totals drop by the same value, since HP equals damage on both sides.
             target.Die();
             Die();
+            FindTarget();
         }
 
     }
@@ -322,7 +323,7 @@ public class Monster : MonoBehaviour
         RemoveInList();
         myBody.DOLocalMoveX(0f, 0.3f).OnComplete(() =>
       {
-          var isRight = myBody.rotation.y.Equals(180f);
+          var isRight = Quaternion.Angle(myBody.rotation, Quaternion.Euler(0f, 180f, 0f)) < 90f;
           myBody.DOLocalRotate(new Vector3(0f, myBody.rotation.y, isRight ? -90 : 90), 1f, RotateMode.LocalAxisAdd).SetEase(Ease.OutBounce).OnComplete(() =>
            {
                myRender.DOKill();

@@ -142,6 +142,7 @@ public class PlayGameServiceManager : MonoBehaviour
                     Social.ShowLeaderboardUI();
                 }
             });
+            return;
         }
 
         // GPGS 유저 리더보드 UI 팝업

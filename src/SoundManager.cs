@@ -33,7 +33,9 @@ public class SoundManager : MonoBehaviour
     {
         Instance = this;
         source = GetComponent<AudioSource>();
+        source.mute = muted;
         BGMSource = transform.Find("BGM").GetComponent<AudioSource>();
+        BGMSource.mute = BGMmuted;
 
     }
     public void Pop(int index)

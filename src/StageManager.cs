@@ -660,7 +660,7 @@ public class StageManager : MonoBehaviour {
         }
 
         int temp = currentTargetScore;
-        int temp2 = CurrentStage + 2;
+        int temp2 = Mathf.Min(CurrentStage + 2, ScoringPoints.Length - 1);
         for (int i = temp2; i >=0; i--)
         {
             if (temp >= ScoringPoints [i]) 

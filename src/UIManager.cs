@@ -742,9 +742,9 @@ public class UIManager : MonoBehaviour
 
     public void SetBGMMute(bool tru)
     {
-        SoundManager.Instance.OnButtonClicked();
         if (tru)
         {
+            SoundManager.Instance.OnButtonClicked();
             SoundManager.Instance.SetBGMMute();
         }
         BGMSoundImage.sprite = soundImages[SoundManager.BGMmuted ? 2 : 3];

@@ -14,6 +14,11 @@ public class ServiceTests : GameTest
         StartStage();
         FinishStage(win: false);
         int gold = DataManager.GOLD;
+        Run("press reward", "wait 1");
+        IronSource.Agent.CloseRewardedVideo();
+        Assert.Equal(gold, (int)DataManager.GOLD);
+        Assert.DoesNotContain("OnRewardClip", Run("wait 2"));
+        Assert.False(Active("LoadingPanel"));
         Run("press reward");
         Assert.True(Active("LoadingPanel"));
         Assert.True(SoundManager.Instance.BGMSource.mute);

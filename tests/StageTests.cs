@@ -129,6 +129,12 @@ public class StageTests : GameTest
         Assert.Contains($"MyScoreText: {Stage.myAllHP}\nTargetScoreText: {Stage.enemyAllHP}", Run("show"));
         Run("wait 3");
         Assert.All(all.Where(m => !m.isAlive), m => Assert.False(m.gameObject.activeSelf));
+        Run("wait 1", "press next", "wait 4");
+        PopAll();
+        foreach (Monster m in Stage.currentSpawnedMyMonster.Skip(1).Concat(Stage.currentSpawnedEnemyMonster.Skip(1)).ToList()) m.Die();
+        foreach (Monster m in Stage.currentSpawnedMyMonster.Concat(Stage.currentSpawnedEnemyMonster)) m.myHP = m.myDamage = 50;
+        for (int i = 0; i < 60 && !UIManager.Instance.Panels[2].CurrentEnable; i++) Run("wait 1");
+        Assert.True(UIManager.Instance.Panels[2].CurrentEnable, "a last pair of equal HP ends the fight");
     }
 
     [Fact]
@@ -174,6 +180,11 @@ public class StageTests : GameTest
         string screen = Run("show");
         Assert.Contains("StageText: STAGE 2", screen);
         Assert.Contains("my monsters: " + saved + "\n", screen);
+        ObscuredPrefs.SetInt("SavedStage", 98);
+        Relaunch();
+        Run("wait 4");
+        Assert.Contains("StageText: STAGE 99", Run("show"));
+        Assert.NotEmpty(Stage.currentSpawnedEnemyMonster);
     }
 
     [Fact]
@@ -215,6 +226,9 @@ public class StageTests : GameTest
         Assert.False(Active("PausePanel"));
         Tap(GroupBlock());
         Assert.NotEmpty(Stage.currentSelecetedBlocks);
+        Engine.LoadScene("Game");
+        Assert.True(SoundManager.Instance.BGMSource.mute);
+        Assert.DoesNotContain("sound", Run("wait 4", "press pause"));
     }
 
     [Fact]

@@ -16,6 +16,11 @@ public class TitleTests : GameTest
         float x = StageManager.Instance.ducks[0].transform.position.x;
         Run("wait 1");
         Assert.True(StageManager.Instance.ducks[0].transform.position.x > x, "the ducks walk in");
+        Screen.deviceWidth = 1440;
+        Screen.deviceHeight = 2560;
+        try { Relaunch(); }
+        finally { Screen.deviceWidth = 1080; Screen.deviceHeight = 1920; }
+        Assert.Equal((720, 1280), (Screen.width, Screen.height));
     }
 
     [Theory]

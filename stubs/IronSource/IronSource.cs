@@ -7,6 +7,7 @@ public class IronSource
 {
     public static IronSource Agent { get; private set; } = new IronSource();
     bool initialized, interstitialReady;
+    GameObject player;
 
     /// <summary>Whether a banner is on screen (read by the host's screen print).</summary>
     public bool BannerShown { get; private set; }
@@ -38,8 +39,15 @@ public class IronSource
         if (!initialized) { IronSourceEvents.RewardedVideoFailed(); return; }
         Debug.Log("ads: rewarded video shown");
         IronSourceEvents.RewardedVideoOpened();
-        var player = new GameObject("[AdPlayer]").AddComponent<AdPlayer>();
-        player.StartCoroutine(Play(player.gameObject));
+        player = new GameObject("[AdPlayer]", typeof(AdPlayer));
+        player.GetComponent<AdPlayer>().StartCoroutine(Play(player));
+    }
+
+    /// <summary>The viewer closes the video before it ends (tests): closed, no reward.</summary>
+    internal void CloseRewardedVideo()
+    {
+        player.SetActive(false);
+        IronSourceEvents.RewardedVideoClosed();
     }
 
     // The video plays for two seconds of real time, then rewards and closes.
@@ -77,6 +85,7 @@ public static class IronSourceEvents
     }
 
     internal static void RewardedVideoOpened() => onRewardedVideoAdOpenedEvent?.Invoke();
+    internal static void RewardedVideoClosed() => onRewardedVideoAdClosedEvent?.Invoke();
 
     // Watched to the end: ended, rewarded, closed.
     internal static void RewardedVideoWatched()

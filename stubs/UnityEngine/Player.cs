@@ -41,6 +41,8 @@ namespace UnityEngine
 
     public static class Screen
     {
+        /// <summary>The device's own resolution, which every launch starts at (tests set it).</summary>
+        internal static int deviceWidth = 1080, deviceHeight = 1920;
         public static int width { get; internal set; } = 1080;
         public static int height { get; internal set; } = 1920;
         public static int sleepTimeout { get; set; }
