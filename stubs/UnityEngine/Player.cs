@@ -43,8 +43,8 @@ namespace UnityEngine
     {
         /// <summary>The device's own resolution, which every launch starts at (tests set it).</summary>
         internal static int deviceWidth = 1080, deviceHeight = 1920;
-        public static int width { get; internal set; } = 1080;
-        public static int height { get; internal set; } = 1920;
+        public static int width { get; internal set; } = deviceWidth;
+        public static int height { get; internal set; } = deviceHeight;
         public static int sleepTimeout { get; set; }
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
