@@ -54,7 +54,7 @@ public class Block : MonoBehaviour {
 	public void Init(int x, int y)
 	{
 		// -100 for resting blocks, -50 for selected ones, so selected bodies draw on top.
-		myBody.sortingOrder = -100;
+		myBody.sortingOrder = Enums.BlockDefaultLayer;
 		myBody.transform.localScale = defaultSize;
 	
 		myX = x;
@@ -115,7 +115,7 @@ public class Block : MonoBehaviour {
 			if(!StageManager.Instance.currentSelecetedBlocks.Contains(this))
 				StageManager.Instance.currentSelecetedBlocks.Add (this);
 			isSelected = true;
-			myBody.sortingOrder = - 50;
+			myBody.sortingOrder = Enums.BlockSelectedLayer;
 		}
 	}
 
@@ -126,7 +126,7 @@ public class Block : MonoBehaviour {
 			// looping.
 			if (nearbyBlocks [i] != null && !nearbyBlocks [i].isSelected && nearbyBlocks [i].myType.Equals (StageManager.Instance.currentSelectedBlockType)) {
 				nearbyBlocks [i].isSelected = true;
-				nearbyBlocks [i].myBody.sortingOrder = - 50;
+				nearbyBlocks [i].myBody.sortingOrder = Enums.BlockSelectedLayer;
 				StageManager.Instance.currentSelecetedBlocks.Add (nearbyBlocks [i]);
 				nearbyBlocks [i].DoFindNearbyBlocks ();
 			}
@@ -141,7 +141,7 @@ public class Block : MonoBehaviour {
 		for (int i = 0; i < nearbyBlocks.Length; i++) {
 			switch (i) {
 			case 0:
-				if (myY == 9)
+				if (myY == Enums.GridMaxY)
 					break;
 				if (StageManager.Instance.BlockGrid [myX, myY + 1] != null) {
 					nearbyBlocks [0] = StageManager.Instance.BlockGrid [myX, myY + 1];
@@ -149,7 +149,7 @@ public class Block : MonoBehaviour {
 				}
 				break;
 			case 1:
-				if (myX == 9)
+				if (myX == Enums.GridMaxX)
 					break;
 				if (StageManager.Instance.BlockGrid [myX + 1, myY] != null) {
 					nearbyBlocks [1] = StageManager.Instance.BlockGrid [myX + 1, myY];
@@ -157,7 +157,7 @@ public class Block : MonoBehaviour {
 				}
 				break;
 			case 2:
-				if (myY == 0)
+				if (myY == Enums.GridMinY)
 					break;	
 				if (StageManager.Instance.BlockGrid [myX, myY - 1] != null) {
 					nearbyBlocks [2] = StageManager.Instance.BlockGrid [myX, myY - 1];
@@ -165,7 +165,7 @@ public class Block : MonoBehaviour {
 				}
 				break;
 			case 3:
-				if (myX == 0)
+				if (myX == Enums.GridMinX)
 					break;
 				if (StageManager.Instance.BlockGrid [myX - 1, myY] != null) {
 					nearbyBlocks [3] = StageManager.Instance.BlockGrid [myX - 1, myY];

@@ -38,7 +38,7 @@ public class DataManager : MonoBehaviour
 
         DidRateUs = ObscuredPrefs.HasKey("DidRateUs") ? ObscuredPrefs.GetBool("DidRateUs") : false;
 
-        GOLD = ObscuredPrefs.HasKey("GOLD") ? ObscuredPrefs.GetInt("GOLD") : 100;
+        GOLD = ObscuredPrefs.HasKey("GOLD") ? ObscuredPrefs.GetInt("GOLD") : Enums.DefaultGold;
 
         Upgrade_1_5 = ObscuredPrefs.HasKey("Upgrade_1_5") ? ObscuredPrefs.GetInt("Upgrade_1_5") : 0;
         Upgrade_5_10 = ObscuredPrefs.HasKey("Upgrade_5_10") ? ObscuredPrefs.GetInt("Upgrade_5_10") : 0;

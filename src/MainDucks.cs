@@ -88,7 +88,7 @@ public class MainDucks : MonoBehaviour
     public void DoRandomDespawn()
     {
         isPlaying = false;
-        targetPos = new Vector3(Enums.myMobOutPos, UnityEngine.Random.Range(Enums.EnemyMobOutPos, 14f), 0);
+        targetPos = new Vector3(Enums.myMobOutPos, UnityEngine.Random.Range(Enums.SpawnMinY, 14f), 0);
         if(targetPos.x < myTransform.position.x)
         {
             myBody.rotation = Quaternion.Euler(0, 180, 0);

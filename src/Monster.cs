@@ -65,7 +65,7 @@ public class Monster : MonoBehaviour
         myRender.sortingOrder = -Mathf.RoundToInt(myTransform.position.y * 100f);
         // Depth scale runs from 1.25 at y ≤ 11.5 down to 0.5 at y ≥ 15. For example, y = 13.25
         // gives pers 0.375 and scale 0.875.
-        float pers = (1f - Mathf.InverseLerp(11.5f, 15f, myTransform.position.y)) * 0.75f;
+        float pers = (1f - Mathf.InverseLerp(Enums.SpawnMinY, Enums.SpawnMaxY, myTransform.position.y)) * 0.75f;
         float tpers = 0.5f + pers;
 
         float shadowScale = myBody.transform.localScale.x * myShadowDefault;

@@ -97,7 +97,7 @@ public class PlayGameServiceManager : MonoBehaviour
         {
             // 점수를 구글플레이게임 리더보드에 기록한다
             GooglePlayGames.PlayGamesPlatform.Instance.
-            ReportScore(score, "YOUR_LEADERBOARD_ID", 
+            ReportScore(score, GPGSIds.leaderboard_best_stage, 
                 (success) => {
                     if (success)
                     {

@@ -89,8 +89,8 @@ public class StageManager : MonoBehaviour {
         AllBlockListByX.Add (Block_Line_9);
         AllBlockListByX.Add (Block_Line_10);
 
-        ScoringPoints = new int[100];
-	    for (int i = 0; i < 100; i++)
+        ScoringPoints = new int[Enums.ALL_BLOCKS_MAX];
+	    for (int i = 0; i < Enums.ALL_BLOCKS_MAX; i++)
 		{
             int temp = i + 1;
             ScoringPoints[i] = ReturnScore(temp);
@@ -398,7 +398,7 @@ public class StageManager : MonoBehaviour {
     {
         for (int i = currentSelecetedBlocks.Count - 1; i >= 0; i--)
         {
-            currentSelecetedBlocks[i].myBody.sortingOrder = -100;
+            currentSelecetedBlocks[i].myBody.sortingOrder = Enums.BlockDefaultLayer;
             currentSelecetedBlocks[i].isSelected = false;
         }
 
@@ -565,7 +565,7 @@ public class StageManager : MonoBehaviour {
 
     public void SpawnLine()
     {
-        for (int i = 0; i <= 9; i++)
+        for (int i = 0; i <= Enums.GridMaxX; i++)
         {
             Vector3 spawnPos = new Vector3 (i, yPos, 0);
             Block newBlock = EZ_PoolManager.Spawn (BlockObjects[UnityEngine.Random.Range(0, BlockObjects.Length)].transform, spawnPos, Quaternion.identity).GetComponent<Block> ();
@@ -697,7 +697,7 @@ public class StageManager : MonoBehaviour {
         
         if (isPlayerMob)
         {
-            spawnPos = new Vector2 (-2.5f - UnityEngine.Random.Range (0f, -1.5f), UnityEngine.Random.Range (11.5f, 15f));
+            spawnPos = new Vector2 (Enums.myMobOutPos - UnityEngine.Random.Range (0f, -1.5f), UnityEngine.Random.Range (Enums.SpawnMinY, Enums.SpawnMaxY));
             Monster tempSpawn = EZ_PoolManager.Spawn (MobArray[mobLevel].transform, spawnPos, Quaternion.identity).GetComponent<Monster> ();
 
             //위치상 너무 벽에 침범 하지 않도록 설정하였다 아오...
@@ -711,7 +711,7 @@ public class StageManager : MonoBehaviour {
         }
         else
         {
-            spawnPos = new Vector2 (11.5f - UnityEngine.Random.Range (0f, 1.5f), UnityEngine.Random.Range (11.5f, 15f));
+            spawnPos = new Vector2 (Enums.EnemyMobOutPos - UnityEngine.Random.Range (0f, 1.5f), UnityEngine.Random.Range (Enums.SpawnMinY, Enums.SpawnMaxY));
             Monster tempSpawn = EZ_PoolManager.Spawn (MobArray[mobLevel].transform, spawnPos, Quaternion.identity).GetComponent<Monster> ();
             tempSpawn.EnemyInit (UnityEngine.Random.Range (6f, 9f)); //몬스터 스포너가 스폰될 포지션을 결정한다
             tempSpawn.InitMyHp(mobLev);
@@ -729,7 +729,7 @@ public class StageManager : MonoBehaviour {
             mobLevel = 24;
         }
 
-        Vector2 spawnPos = new Vector2 (-2.5f - UnityEngine.Random.Range (0f, -1.5f), UnityEngine.Random.Range (11.5f, 15f));
+        Vector2 spawnPos = new Vector2 (Enums.myMobOutPos - UnityEngine.Random.Range (0f, -1.5f), UnityEngine.Random.Range (Enums.SpawnMinY, Enums.SpawnMaxY));
         Monster tempSpawn = EZ_PoolManager.Spawn (MobArray[mobLevel].transform, spawnPos, Quaternion.identity).GetComponent<Monster> ();
 
         //위치상 너무 벽에 침범 하지 않도록 설정하였다 아오...
@@ -818,7 +818,7 @@ public class StageManager : MonoBehaviour {
             for (int i = 0; i < ducks.Length; i++)
             {
                 ducks[i].gameObject.SetActive (true);
-                float height = UnityEngine.Random.Range (11.5f, 14.5f);
+                float height = UnityEngine.Random.Range (Enums.SpawnMinY, 14.5f);
                 ducks[i].myTransform.position = new Vector2 (start, height);
                 ducks[i].StartDoMove (height);
                 start = start - 1;

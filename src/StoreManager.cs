@@ -13,8 +13,8 @@ public class StoreManager : MonoBehaviour
     int[] savedCosts;
     void Start()
     {
-        savedCosts = new int[5];
-        for (int i = 0; i < 5; i++)
+        savedCosts = new int[Enums.ITEM_MAX_COUNT];
+        for (int i = 0; i < Enums.ITEM_MAX_COUNT; i++)
         {
             SetLevelText(i, false);
         }
@@ -223,7 +223,7 @@ public class StoreManager : MonoBehaviour
     public void SetLevelText(int index, bool doAnimation)
     {
         int levelval = returnGoodsLevel(index);
-        int costVal = GameManager.returnCost(levelval, 500, 5, 500, 100);
+        int costVal = GameManager.returnCost(levelval, Enums.ShopDefaultCost, 5, 500, 100);
         savedCosts[index] = costVal;
 
         costTexts[index].text = string.Format("{0}", costVal);

@@ -760,7 +760,7 @@ public class UIManager : MonoBehaviour
     public void OpenRateUs()
     {
         SoundManager.Instance.OnButtonClicked();
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.puzzlebump");
+        Application.OpenURL(Enums.AndroidLink);
     }
 
     public void OpenMoreGames()
@@ -1014,7 +1014,7 @@ public class UIManager : MonoBehaviour
 
     public void OpenRateUsByPanel()
     {
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.puzzlebump");
+        Application.OpenURL(Enums.AndroidLink);
         SetRateUsPanel(false);
     }
 
