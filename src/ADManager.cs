@@ -99,15 +99,15 @@ public class ADManager : MonoBehaviour, IStoreListener
 
     void getgold()
     {
-        int a = UnityEngine.Random.Range(100, 300);
+        int rewardGold = UnityEngine.Random.Range(100, 300);
 
-        if ((int)DataManager.GOLD + a >= Enums.GOLDMAX)
+        if (DataManager.GOLD + rewardGold >= Enums.GOLDMAX)
         {
             DataManager.GOLD = Enums.GOLDMAX;
         }
         else
         {
-            DataManager.GOLD = (int)DataManager.GOLD + a;
+            DataManager.GOLD = DataManager.GOLD + rewardGold;
         }
         DataManager.SaveGold();
     }

@@ -92,16 +92,14 @@ public class StageManager : MonoBehaviour {
         ScoringPoints = new int[Enums.ALL_BLOCKS_MAX];
 	    for (int i = 0; i < Enums.ALL_BLOCKS_MAX; i++)
 		{
-            int temp = i + 1;
-            ScoringPoints[i] = ReturnScore(temp);
+            ScoringPoints[i] = ReturnScore(i + 1);
 		}
     }
 
     void OnJoinGame()
     {
         //에소 확인
-        bool val = !DataManager.SavedStage.Equals(0);
-        if (!val) //10판 에소가 없을때
+        if (DataManager.SavedStage.Equals(0)) //10판 에소가 없을때
         {
             Debug.Log("세이브 데이타 없어요");
             return; //끝내버림
@@ -188,9 +186,8 @@ public class StageManager : MonoBehaviour {
                     {
                         block.FindSelectedBlocks ();
                     }
-                    int temp = returnPopCount ();
-                    bool tru = temp > 1;
-                    UIManager.Instance.ShowOverlay (tru, temp);
+                    int popCount = returnPopCount ();
+                    UIManager.Instance.ShowOverlay (popCount > 1, popCount);
                 }
             }
         }
@@ -203,8 +200,7 @@ public class StageManager : MonoBehaviour {
             return;
         }
         for (int i = currentSpawnedBlock.Count - 1; i >= 0; i--) {
-            bool tempBol = currentSpawnedBlock [i].lastCheck ();
-            if (!tempBol) {
+            if (!currentSpawnedBlock [i].lastCheck ()) {
                 return;
             }
         }
@@ -659,13 +655,12 @@ public class StageManager : MonoBehaviour {
             currentTargetScore = 1005 + 1000 * CurrentStage;
         }
 
-        int temp = currentTargetScore;
-        int temp2 = Mathf.Min(CurrentStage + 2, ScoringPoints.Length - 1);
-        for (int i = temp2; i >=0; i--)
+        int remainingScore = currentTargetScore;
+        for (int i = Mathf.Min(CurrentStage + 2, ScoringPoints.Length - 1); i >=0; i--)
         {
-            if (temp >= ScoringPoints [i]) 
+            if (remainingScore >= ScoringPoints [i]) 
             {
-                temp = temp - ScoringPoints [i];
+                remainingScore = remainingScore - ScoringPoints [i];
                 SpawnMob (false, i);
                 i = i + 1;
             }
@@ -701,8 +696,7 @@ public class StageManager : MonoBehaviour {
             Monster tempSpawn = EZ_PoolManager.Spawn (MobArray[mobLevel].transform, spawnPos, Quaternion.identity).GetComponent<Monster> ();
 
             //위치상 너무 벽에 침범 하지 않도록 설정하였다 아오...
-            float left = 0f;
-            left = tempSpawn.MyMobIndex < 5 ? 1f : 0f;
+            float left = tempSpawn.MyMobIndex < 5 ? 1f : 0f;
             float right = RightMax - 0.05f*tempSpawn.MyMobIndex;
             tempSpawn.Init (UnityEngine.Random.Range (left, right)); //몬스터 스포너가 스폰될 포지션을 결정한다
                 
@@ -733,8 +727,7 @@ public class StageManager : MonoBehaviour {
         Monster tempSpawn = EZ_PoolManager.Spawn (MobArray[mobLevel].transform, spawnPos, Quaternion.identity).GetComponent<Monster> ();
 
         //위치상 너무 벽에 침범 하지 않도록 설정하였다 아오...
-        float left = 0f;
-        left = tempSpawn.MyMobIndex < 5 ? 1f : 0f;
+        float left = tempSpawn.MyMobIndex < 5 ? 1f : 0f;
         float right = RightMax - 0.05f * tempSpawn.MyMobIndex;
         tempSpawn.Init (UnityEngine.Random.Range (left, right)); //몬스터 스포너가 스폰될 포지션을 결정한다
 
@@ -747,7 +740,7 @@ public class StageManager : MonoBehaviour {
     public int returnBonusHP(int mobindex)
     {
         int percent = ReturnBonuslevel (mobindex);
-        int hp = Mathf.RoundToInt (ScoringPoints [mobindex] * (1f + ((float)0.1f * percent)));
+        int hp = Mathf.RoundToInt (ScoringPoints [mobindex] * (1f + (0.1f * percent)));
         return hp;
     }
     //업그레이드 레벨
@@ -788,8 +781,7 @@ public class StageManager : MonoBehaviour {
             Vector2 pos = Vector2.zero;
             for (int i = currentSpawnedBlock.Count - 1; i >= 0; i--)
 			{
-                bool tempbol = currentSpawnedBlock [i].lastCheck ();
-                if (!tempbol)
+                if (!currentSpawnedBlock [i].lastCheck ())
                 {
                     pos = currentSpawnedBlock [i].myTransform.position;
                     break;

@@ -689,9 +689,8 @@ public class UIManager : MonoBehaviour
             SetButtons(ResultButtons, false);
             RewardCoinsHead.gameObject.SetActive(false);
             ResultStageText.text = string.Format("STAGE {0}", StageManager.Instance.isClear ? StageManager.Instance.CurrentStage : StageManager.Instance.CurrentStage + 1);
-            bool tempbool = StageManager.Instance.isClear;
-            ResultPanels[0].gameObject.SetActive(tempbool);
-            ResultPanels[1].gameObject.SetActive(!tempbool);
+            ResultPanels[0].gameObject.SetActive(StageManager.Instance.isClear);
+            ResultPanels[1].gameObject.SetActive(!StageManager.Instance.isClear);
 
 
 
