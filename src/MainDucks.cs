@@ -17,7 +17,7 @@ public class MainDucks : MonoBehaviour
     public bool isPlaying = false;
 
     float speed;
-    float OutPos;
+    float OutSpeed;
 
     void Awake()
     {
@@ -27,7 +27,7 @@ public class MainDucks : MonoBehaviour
         myShadow = myTransform.Find("Shadow");
         myShadowDefault = myShadow.localScale.x;
         speed = UnityEngine.Random.Range(1f, 4f);
-        OutPos = UnityEngine.Random.Range(5f, 11f);
+        OutSpeed = UnityEngine.Random.Range(5f, 11f);
     }
 
     private void OnEnable()
@@ -68,7 +68,7 @@ public class MainDucks : MonoBehaviour
         {
             if (Vector2.Distance(myTransform.position, targetPos) >= 0.1f)
             {
-                myTransform.position = Vector3.MoveTowards(myTransform.position, targetPos, Time.fixedDeltaTime * OutPos);
+                myTransform.position = Vector3.MoveTowards(myTransform.position, targetPos, Time.fixedDeltaTime * OutSpeed);
             }
             else
             {

@@ -368,12 +368,12 @@ public class Monster : MonoBehaviour
         StageManager.Instance.SetMyAllHP(true, myHP);
     }
     //초기화
-    public void InitMyHp(int Count) //적몹이라면 해당 라운드를 가리킴(scroingIndex)
+    public void InitMyHp(int scoringIndex) //적몹이라면 해당 라운드를 가리킴(scoringIndex)
     {
-        // For enemies, Count indexes ScoringPoints and must lie within that array.
+        // For enemies, scoringIndex indexes ScoringPoints and must lie within that array.
         if (isEnemyMonster)
         {
-            myHP = StageManager.Instance.ScoringPoints[Count];
+            myHP = StageManager.Instance.ScoringPoints[scoringIndex];
             myDamage = myHP;
             StageManager.Instance.SetEnemyAllHP(true, myHP);
         }

@@ -64,7 +64,7 @@ public class StageManager : MonoBehaviour {
     public bool isClear = false;
 
     // 기본 정렬용
-    Transform tempTp;
+    Transform sortOrigin;
 
     void Awake()
     {
@@ -208,29 +208,29 @@ public class StageManager : MonoBehaviour {
         StartCoroutine (DoFight ()); //DoFight
     }
 
-    public void SetMyAllHP(bool tru, int index) 
+    public void SetMyAllHP(bool tru, int hp) 
     {
         if (tru)
         {
-            myAllHP = myAllHP + index;
+            myAllHP = myAllHP + hp;
         }
         else 
         {
-            myAllHP = myAllHP - index;
+            myAllHP = myAllHP - hp;
         }
 
         UIManager.Instance.SetMyScoreText (myAllHP);
     }
 
-    public void SetEnemyAllHP(bool tru, int index) 
+    public void SetEnemyAllHP(bool tru, int hp) 
     {
         if (tru)
         {
-            enemyAllHP = enemyAllHP + index;
+            enemyAllHP = enemyAllHP + hp;
         }
         else 
         {
-            enemyAllHP = enemyAllHP - index;
+            enemyAllHP = enemyAllHP - hp;
         }
 
         UIManager.Instance.SetEnemyScoreText (enemyAllHP);
@@ -581,7 +581,7 @@ public class StageManager : MonoBehaviour {
 
     public Monster returnClosePlayerMob(Transform targetPosition)
     {
-        tempTp = targetPosition;
+        sortOrigin = targetPosition;
         currentSpawnedMyMonster.Sort (SortByDistance);
         return currentSpawnedMyMonster [0];
     }
@@ -589,14 +589,14 @@ public class StageManager : MonoBehaviour {
 
     public Monster returnCloseEnemyMob(Transform targetPosition)
     {
-        tempTp = targetPosition;
+        sortOrigin = targetPosition;
         currentSpawnedEnemyMonster.Sort (SortByDistance);
         return currentSpawnedEnemyMonster [0];     
     }
 
     int SortByDistance(Monster c1, Monster c2) {
-        float dist1 = Vector2.Distance (tempTp.position, c1.myTransform.position);
-        float dist2 = Vector2.Distance (tempTp.position, c2.myTransform.position);
+        float dist1 = Vector2.Distance (sortOrigin.position, c1.myTransform.position);
+        float dist2 = Vector2.Distance (sortOrigin.position, c2.myTransform.position);
 
         // 가깝게 (오름)
         if (dist1 > dist2)

@@ -163,8 +163,8 @@ public class UIManager : MonoBehaviour
     #endregion
     #region Transforms
 
-    private Transform tp;
-    private Transform tp2;
+    private Transform myScoreTp;
+    private Transform targetScoreTp;
     #endregion
     #region Awake
     void Awake()
@@ -326,7 +326,7 @@ public class UIManager : MonoBehaviour
             }
         }
     }
-    public void ShowOverlay(bool tru, int index)
+    public void ShowOverlay(bool tru, int popCount)
     {
         if (tru)
         {
@@ -342,7 +342,7 @@ public class UIManager : MonoBehaviour
             OverlayCOMBOText.DOKill();
             OverlayDAMAGEText.DOKill();
             OverlayBonusText.DOKill();
-            SetOverlayText(index);
+            SetOverlayText(popCount);
             OverlayBG.color = outColors[0];
             OverlayImage.color = outColors[1];
             OverlayText.color = outColors[2];
@@ -399,20 +399,20 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    private void SetOverlayText(int index)
+    private void SetOverlayText(int popCount)
     {
 
-        int tempI = index - 1;
-        OverlayText.text = string.Format("{0}", tempI + 1);
-        OverlayDmgText.text = string.Format("{0}", StageManager.Instance.returnBonusHP(tempI));
-        if (tempI > 24)
+        int mobLevel = popCount - 1;
+        OverlayText.text = string.Format("{0}", popCount);
+        OverlayDmgText.text = string.Format("{0}", StageManager.Instance.returnBonusHP(mobLevel));
+        if (mobLevel > 24)
         {
-            tempI = 24;
+            mobLevel = 24;
         }
-        int bonus = StageManager.Instance.ReturnBonuslevel(tempI);
+        int bonus = StageManager.Instance.ReturnBonuslevel(mobLevel);
         OverlayBonusText.text = string.Format("+{0}%", 10 * bonus);
-        OverlayImage.sprite = OverlayImages[tempI];
-        OverlayBonusText.color = storeManager.returnColorOverlay(storeManager.returnGoodsLevel(GameManager.returnInvideIndex(tempI, 5)));
+        OverlayImage.sprite = OverlayImages[mobLevel];
+        OverlayBonusText.color = storeManager.returnColorOverlay(storeManager.returnGoodsLevel(GameManager.returnInvideIndex(mobLevel, 5)));
         OverlayImage.SetNativeSize();
     }
 
@@ -652,25 +652,25 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    public void SetMyScoreText(int index)
+    public void SetMyScoreText(int score)
     {
-        if (tp == null)
-            tp = MyScoreText.transform;
-        tp.DOKill();
-        tp.localScale = bigger;
-        tp.DOScale(Vector3.one, 0.3f);
-        MyScoreText.text = string.Format("{0}", index);
+        if (myScoreTp == null)
+            myScoreTp = MyScoreText.transform;
+        myScoreTp.DOKill();
+        myScoreTp.localScale = bigger;
+        myScoreTp.DOScale(Vector3.one, 0.3f);
+        MyScoreText.text = string.Format("{0}", score);
     }
 
-    public void SetEnemyScoreText(int index)
+    public void SetEnemyScoreText(int score)
     {
-        if (tp2 == null)
-            tp2 = TargetScoreText.transform;
-        tp2.DOKill();
-        tp2.localScale = bigger;
-        tp2.DOScale(Vector3.one, 0.3f);
+        if (targetScoreTp == null)
+            targetScoreTp = TargetScoreText.transform;
+        targetScoreTp.DOKill();
+        targetScoreTp.localScale = bigger;
+        targetScoreTp.DOScale(Vector3.one, 0.3f);
 
-        TargetScoreText.text = string.Format("{0}", index);
+        TargetScoreText.text = string.Format("{0}", score);
     }
 
 
