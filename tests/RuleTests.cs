@@ -1,4 +1,4 @@
-// The rules a stage rests on (issue 3): neighbour links, column collapse, scores and squads,
+// The rules a stage rests on: neighbour links, column collapse, scores and squads,
 // HitEnemyMob's outcomes, upgrade bonus HP, and the saved stage.
 using System.Collections.Generic;
 using System.Linq;

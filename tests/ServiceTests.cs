@@ -1,4 +1,4 @@
-// Ads, cross-promotion, sign-in and leaderboard, Facebook, app pause and the despawn effect (issue 5).
+// Ads, cross-promotion, sign-in and leaderboard, Facebook, app pause and the despawn effect.
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Facebook.Unity;

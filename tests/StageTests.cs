@@ -1,4 +1,4 @@
-// Playing a stage (issue 3): start, tutorial, select, pop, fight, result, next, continue, home, pause, rate-us.
+// Playing a stage: start, tutorial, select, pop, fight, result, next, continue, home, pause, rate-us.
 using System.Collections.Generic;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;

@@ -1,4 +1,4 @@
-// The store, gold upgrades, in-app purchases and restore (issue 4).
+// The store, gold upgrades, in-app purchases and restore.
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Receipts;

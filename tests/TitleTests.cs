@@ -1,4 +1,4 @@
-// Launch, title links, credits and the quit panel (issue 2), through the example's scene and buttons.
+// Launch, title links, credits and the quit panel, through the example's scene and buttons.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
